@@ -1,0 +1,1 @@
+<%@ Application Inherits="ECommerceVersionFinal.MvcApplication" Language="C#" %>
