@@ -11,8 +11,6 @@ namespace ECommerceVersionFinal
             Database.SetInitializer<ECommerceFinalEntities>(null);
         }
 
-        public ECommerceFinalEntities() : base("name=ECommerceFinalEntities") { }
-
         public DbSet<Panier> Panier { get; set; }
         public DbSet<LigneCommande> LigneCommande { get; set; }
         public DbSet<Produit> Produit { get; set; }
@@ -21,13 +19,8 @@ namespace ECommerceVersionFinal
 
     public class Panier
     {
-        public Panier()
-        {
-            LigneCommande = new HashSet<LigneCommande>();
-        }
-
         public int Id { get; set; }
-        public virtual ICollection<LigneCommande> LigneCommande { get; set; }
+        public virtual ICollection<LigneCommande> LigneCommande { get; set; } = new HashSet<LigneCommande>();
     }
 
     public class LigneCommande
@@ -37,12 +30,9 @@ namespace ECommerceVersionFinal
         public int? Com_Id { get; set; }
         public int Pan_Id { get; set; }
         public int Pro_Id { get; set; }
-        [ForeignKey("Com_Id")]
-        public virtual Commande Commande { get; set; }
-        [ForeignKey("Pan_Id")]
-        public virtual Panier Panier { get; set; }
-        [ForeignKey("Pro_Id")]
-        public virtual Produit Produit { get; set; }
+        [ForeignKey("Com_Id")] public virtual Commande Commande { get; set; }
+        [ForeignKey("Pan_Id")] public virtual Panier Panier { get; set; }
+        [ForeignKey("Pro_Id")] public virtual Produit Produit { get; set; }
     }
 
     public class Produit

@@ -1,6 +1,5 @@
-// Stand-in for what the native SQLite.Interop build of System.Data.SQLite gave its EF6 provider,
-// which the portable System.Data.SQLite 2.0.4 lacks: the provider manifest built without
-// SQLiteConnection.ParseConnectionString, and the SQL function last_rows_affected().
+// Stand-in for what the x86-64-only SQLite.Interop build of System.Data.SQLite gives its EF6 provider:
+// a provider manifest made without SQLiteConnection.ParseConnectionString, and the SQL function last_rows_affected().
 using System.Data.Common;
 using System.Data.Entity;
 using System.Data.Entity.Core.Common;
@@ -23,8 +22,7 @@ namespace ECommerceVersionFinal
             {
                 var connection = (SQLiteConnection)sender;
                 if (e.EventType == SQLiteConnectionEventType.Opened)
-                    connection.BindFunction(new SQLiteFunctionAttribute("last_rows_affected", 0, FunctionType.Scalar),
-                        (SQLiteInvokeDelegate)((name, args) => connection.Changes), null);
+                    connection.BindFunction(new SQLiteFunctionAttribute("last_rows_affected", 0, FunctionType.Scalar), (SQLiteInvokeDelegate)((name, args) => connection.Changes), null);
             };
         }
     }
@@ -34,22 +32,15 @@ namespace ECommerceVersionFinal
         static readonly DbProviderServices provider = (DbProviderServices)SQLiteProviderFactory.Instance.GetService(typeof(DbProviderServices));
         const BindingFlags Hidden = BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 
-        protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest manifest, DbCommandTree tree)
-        {
-            return provider.CreateCommandDefinition(manifest, tree);
-        }
+        protected override DbCommandDefinition CreateDbCommandDefinition(DbProviderManifest manifest, DbCommandTree tree) => provider.CreateCommandDefinition(manifest, tree);
 
-        protected override string GetDbProviderManifestToken(DbConnection connection)
-        {
-            return provider.GetProviderManifestToken(connection);
-        }
+        protected override string GetDbProviderManifestToken(DbConnection connection) => provider.GetProviderManifestToken(connection);
 
         protected override DbProviderManifest GetDbProviderManifest(string token)
         {
             var type = typeof(SQLiteProviderFactory).Assembly.GetType("System.Data.SQLite.EF6.SQLiteProviderManifest");
             var manifest = FormatterServices.GetUninitializedObject(type);
-            var reader = type.GetMethod("GetProviderManifest", Hidden).Invoke(null, null);
-            typeof(DbXmlEnabledProviderManifest).GetConstructor(Hidden, null, new[] { typeof(XmlReader) }, null).Invoke(manifest, new[] { reader });
+            typeof(DbXmlEnabledProviderManifest).GetConstructor(Hidden, null, new[] { typeof(XmlReader) }, null).Invoke(manifest, new[] { type.GetMethod("GetProviderManifest", Hidden).Invoke(null, null) });
             return (DbProviderManifest)manifest;
         }
     }

@@ -1,11 +1,11 @@
 CREATE TABLE Paniers (Id INTEGER PRIMARY KEY AUTOINCREMENT);
 CREATE TABLE Categories (Id INTEGER PRIMARY KEY, nom TEXT);
 CREATE TABLE Fournisseurs (Id INTEGER PRIMARY KEY, nom TEXT);
-CREATE TABLE Produits (Id INTEGER PRIMARY KEY, nom TEXT, Categorie_Id INTEGER REFERENCES Categories, Fournisseur_Id INTEGER REFERENCES Fournisseurs);
+CREATE TABLE Produits (Id INTEGER PRIMARY KEY, nom TEXT, Categorie_Id INTEGER, Fournisseur_Id INTEGER);
 CREATE TABLE Commandes (Id INTEGER PRIMARY KEY, User_Id TEXT);
-CREATE TABLE LigneCommandes (Id INTEGER PRIMARY KEY, quantite INTEGER NOT NULL, Com_Id INTEGER REFERENCES Commandes, Pan_Id INTEGER NOT NULL REFERENCES Paniers, Pro_Id INTEGER NOT NULL REFERENCES Produits);
+CREATE TABLE LigneCommandes (Id INTEGER PRIMARY KEY, quantite INTEGER NOT NULL, Com_Id INTEGER, Pan_Id INTEGER NOT NULL, Pro_Id INTEGER NOT NULL);
 INSERT INTO Paniers VALUES (180);
-INSERT INTO Categories VALUES (1, 'Livres'), (2, 'Musique');
-INSERT INTO Fournisseurs VALUES (1, 'Gallimard'), (2, 'Deutsche Grammophon');
-INSERT INTO Produits VALUES (1, 'Le Petit Prince', 1, 1), (2, 'Les Quatre Saisons', 2, 2);
-INSERT INTO Commandes VALUES (1, 'client1');
+INSERT INTO Categories VALUES (1, 'Livres'), (2, 'Disques');
+INSERT INTO Fournisseurs VALUES (1, 'Gallimard'), (2, 'Erato');
+INSERT INTO Produits VALUES (1, 'Candide', 1, 1), (2, 'Carmen', 2, 2);
+INSERT INTO Commandes VALUES (1, 'client');
