@@ -1,9 +1,9 @@
 #!/bin/bash
-# Builds, makes the database if absent and serves the shop on http://127.0.0.1:8080/ until stopped.
-cd "$(dirname "$0")"
-dotnet build src -nologo -v q || exit 1
-[ -f src/App_Data/ECommerceFinal.db ] || sqlite3 src/App_Data/ECommerceFinal.db < src/App_Data/schema.sql
-fastcgi-mono-server4 /applications=/:"$PWD/src" /socket=tcp:127.0.0.1:9000 & mono=$!
-nginx -p "$PWD" -c nginx.conf & nginx=$!
+# Builds, makes the database if absent, serves the shop on http://127.0.0.1:8080/ until stopped.
+cd "$(dirname "$0")/src"
+dotnet build -nologo -v q || exit 1
+[ -f App_Data/ECommerceFinal.db ] || sqlite3 App_Data/ECommerceFinal.db < App_Data/schema.sql
+fastcgi-mono-server4 /applications=/:"$PWD" /socket=tcp:127.0.0.1:9000 & mono=$!
+nginx -p "$PWD/.." -c nginx.conf & nginx=$!
 trap 'kill $mono $nginx' EXIT
 wait

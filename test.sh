@@ -1,5 +1,5 @@
 #!/bin/bash
-# Builds, starts the shop on a fresh database and drives each job with curl; last line: N passed, N failed.
+# Builds, starts the shop on a fresh database, drives each job with curl.
 cd "$(dirname "$0")"
 db=src/App_Data/ECommerceFinal.db
 u=http://127.0.0.1:8080/Panier
@@ -25,6 +25,15 @@ check "Delete shows the line, its post removes it" '[[ $(curl -s $u/Delete/2) ==
 for a in EditLine Edit2 Delete; do
   check "$a answers 400 without an id, 404 for an unknown one" '[[ $(curl -s -o /dev/null -o /dev/null -w "%{http_code} " $u/$a $u/$a/99) == "400 404 " ]]'
 done
+
+old=$(sql "SELECT max(Id) FROM Paniers")
+page=$(curl -s $u/Confirmer)
+check "Confirmer lists each product with its category and supplier" '[[ $page == *"Candide : Livres, Gallimard"* && $page == *"Carmen : Disques, Erato"* ]]'
+page=$(curl -s $u)
+check "Confirmer replaces the current cart" '[[ $page != *"Panier $old<"* && $page == *"Panier $(sql "SELECT max(Id) FROM Paniers")<"* ]]'
+n=$(sql "SELECT count(*) FROM Paniers")
+check "Create post adds a cart that Index lists" '[[ $(post Create) == *302 && $(curl -s $u) == *"Panier $(sql "SELECT max(Id) FROM Paniers")<"* && $(sql "SELECT count(*) FROM Paniers") == $((n + 1)) ]]'
+check "Create post of Id=abc adds none" '[[ $(post Create Id=abc) == *200 && $(sql "SELECT count(*) FROM Paniers") == $((n + 1)) ]]'
 
 kill $pid; wait $pid
 echo "$pass passed, $fail failed"
