@@ -12,8 +12,9 @@ sql() { sqlite3 $db "$1"; }
 jar=$(mktemp)
 post() { t=$(curl -s -c $jar -b $jar $u/$1 | grep -o 'Token" type="hidden" value="[^"]*' | cut -d'"' -f5); curl -s -c $jar -b $jar -w ' %{http_code}' -d "__RequestVerificationToken=$t&$2" $u/$1; }
 
+old=$(sql "SELECT max(Id) FROM Paniers")
 page=$(curl -s $u)
-check "Index lists cart 180 and the current cart" '[[ $page == *"Panier 180<"* && $page == *"Panier $(sql "SELECT max(Id) FROM Paniers")<"* ]]'
+check "Index lists cart 180 and the current cart" '[[ $page == *"Panier 180<"* && $page == *"Panier $old<"* ]]'
 
 sql "INSERT INTO LigneCommandes (Id, quantite, Pan_Id, Pro_Id) VALUES (1, 2, (SELECT max(Id) FROM Paniers), 1), (2, 3, (SELECT max(Id) FROM Paniers), 2), (3, 7, 180, 1)"
 page=$(curl -s $u/Details)
@@ -26,14 +27,12 @@ for a in EditLine Edit2 Delete; do
   check "$a answers 400 without an id, 404 for an unknown one" '[[ $(curl -s -o /dev/null -o /dev/null -w "%{http_code} " $u/$a $u/$a/99) == "400 404 " ]]'
 done
 
-old=$(sql "SELECT max(Id) FROM Paniers")
 page=$(curl -s $u/Confirmer)
 check "Confirmer lists each product with its category and supplier" '[[ $page == *"Candide : Livres, Gallimard"* && $page == *"Carmen : Disques, Erato"* ]]'
 page=$(curl -s $u)
-check "Confirmer replaces the current cart" '[[ $page != *"Panier $old<"* && $page == *"Panier $(sql "SELECT max(Id) FROM Paniers")<"* ]]'
-n=$(sql "SELECT count(*) FROM Paniers")
-check "Create post adds a cart that Index lists" '[[ $(post Create) == *302 && $(curl -s $u) == *"Panier $(sql "SELECT max(Id) FROM Paniers")<"* && $(sql "SELECT count(*) FROM Paniers") == $((n + 1)) ]]'
-check "Create post of Id=abc adds none" '[[ $(post Create Id=abc) == *200 && $(sql "SELECT count(*) FROM Paniers") == $((n + 1)) ]]'
+check "Confirmer replaces the current cart" '[[ $page != *"Panier $old<"* && $page == *"Panier $((old + 1))<"* ]]'
+check "Create post adds a cart that Index lists" '[[ $(post Create) == *302 && $(curl -s $u) == *"Panier $((old + 2))<"* ]]'
+check "Create post of Id=abc adds none" '[[ $(post Create Id=abc) == *200 && $(sql "SELECT max(Id) FROM Paniers") == $((old + 2)) ]]'
 
 kill $pid; wait $pid
 echo "$pass passed, $fail failed"

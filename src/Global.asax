@@ -1,1 +1,1 @@
-<%@ Application Inherits="ECommerceVersionFinal.MvcApplication" Language="C#" %>
+<%@ Application Inherits="ECommerceVersionFinal.MvcApplication" %>
