@@ -1,5 +1,4 @@
 #!/bin/bash
-# Builds, makes the database if absent, serves the shop on http://127.0.0.1:8080/ until stopped.
 cd "$(dirname "$0")/src"
 dotnet build -nologo -v q || exit 1
 [ -f App_Data/ECommerceFinal.db ] || sqlite3 App_Data/ECommerceFinal.db < App_Data/schema.sql

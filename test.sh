@@ -1,5 +1,4 @@
 #!/bin/bash
-# Builds, starts the shop on a fresh database, drives each job with curl.
 cd "$(dirname "$0")"
 db=src/App_Data/ECommerceFinal.db
 u=http://127.0.0.1:8080/Panier

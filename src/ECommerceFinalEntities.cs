@@ -30,7 +30,6 @@ namespace ECommerceVersionFinal
         public int? Com_Id { get; set; }
         public int Pan_Id { get; set; }
         public int Pro_Id { get; set; }
-        [ForeignKey("Com_Id")] public virtual Commande Commande { get; set; }
         [ForeignKey("Pan_Id")] public virtual Panier Panier { get; set; }
         [ForeignKey("Pro_Id")] public virtual Produit Produit { get; set; }
     }
