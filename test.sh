@@ -9,7 +9,7 @@ pass=0 fail=0
 check() { if eval "$2"; then pass=$((pass+1)); else fail=$((fail+1)); echo "FAIL: $1"; fi; }
 sql() { sqlite3 $db "$1"; }
 jar=$(mktemp)
-post() { t=$(curl -s -c $jar -b $jar $u/$1 | grep -o 'Token" type="hidden" value="[^"]*' | cut -d'"' -f5); curl -s -c $jar -b $jar -w ' %{http_code}' -d "__RequestVerificationToken=$t&$2" $u/$1; }
+post() { t=$(curl -s -c $jar -b $jar $u/${3-$1} | grep -o 'Token" type="hidden" value="[^"]*' | cut -d'"' -f5); curl -s -c $jar -b $jar -w ' %{http_code}' -d "__RequestVerificationToken=$t&$2" $u/$1; }
 
 old=$(sql "SELECT max(Id) FROM Paniers")
 page=$(curl -s $u)
@@ -26,10 +26,10 @@ for a in EditLine Edit2 Delete; do
   check "$a answers 400 without an id, 404 for an unknown one" '[[ $(curl -s -o /dev/null -o /dev/null -w "%{http_code} " $u/$a $u/$a/99) == "400 404 " ]]'
 done
 
-page=$(curl -s $u/Confirmer)
+page=$(curl -s $u/Confirmer; post Confirmer "" Details)
 check "Confirmer lists each product with its category and supplier" '[[ $page == *"Candide : Livres, Gallimard"* && $page == *"Carmen : Disques, Erato"* ]]'
 page=$(curl -s $u)
-check "Confirmer replaces the current cart" '[[ $page != *"Panier $old<"* && $page == *"Panier $((old + 1))<"* ]]'
+check "Confirmer post (no GET) moves the lines to cart 180, replaces the current cart" '[[ $page != *"Panier $old<"* && $page == *"Panier $((old + 1))<"* && $(sql "SELECT Pan_Id FROM LigneCommandes WHERE Id = 1") == 180 ]]'
 check "Create post adds a cart that Index lists" '[[ $(post Create) == *302 && $(curl -s $u) == *"Panier $((old + 2))<"* ]]'
 check "Create post of Id=abc adds none" '[[ $(post Create Id=abc) == *200 && $(sql "SELECT max(Id) FROM Paniers") == $((old + 2)) ]]'
 

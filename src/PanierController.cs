@@ -23,12 +23,13 @@ namespace ECommerceVersionFinal.Controllers
         /// <summary>
         /// Passage de variable globale a true liée pour la confirmation de la commande.
         /// </summary>
+        [HttpPost, ValidateAntiForgeryToken]
         public ActionResult Confirmer()
         {
             db = new ECommerceFinalEntities();
             ECommerceVersionFinal.MvcApplication.GlobalVariables.Confirmer = true;
 
-            foreach (var l in ECommerceVersionFinal.MvcApplication.GlobalVariables.Panier.LigneCommande) {
+            foreach (var l in db.Panier.Find(ECommerceVersionFinal.MvcApplication.GlobalVariables.Panier.Id).LigneCommande.ToList()) {
                 LigneCommande l1 = db.LigneCommande.Find(l.Id);
 
                 l1.Pan_Id = 180;
