@@ -26,6 +26,7 @@ namespace ECommerceVersionFinal.Controllers
         [HttpPost, ValidateAntiForgeryToken]
         public ActionResult Confirmer()
         {
+            db.Dispose();
             db = new ECommerceFinalEntities();
             ECommerceVersionFinal.MvcApplication.GlobalVariables.Confirmer = true;
 
@@ -177,6 +178,10 @@ namespace ECommerceVersionFinal.Controllers
         public ActionResult DeleteConfirmed(int id)
         {
             LigneCommande lignecommande = db.LigneCommande.Find(id);
+            if (lignecommande == null)
+            {
+                return HttpNotFound();
+            }
             db.LigneCommande.Remove(lignecommande);
             db.SaveChanges();
             return RedirectToAction("Index");
