@@ -31,10 +31,8 @@ namespace ECommerceVersionFinal.Controllers
             ECommerceVersionFinal.MvcApplication.GlobalVariables.Confirmer = true;
 
             foreach (var l in db.Panier.Find(ECommerceVersionFinal.MvcApplication.GlobalVariables.Panier.Id).LigneCommande.ToList()) {
-                LigneCommande l1 = db.LigneCommande.Find(l.Id);
-
-                l1.Pan_Id = 180;
-                db.Entry(l1).State = EntityState.Modified;
+                l.Pan_Id = 180;
+                db.Entry(l).State = EntityState.Modified;
                 db.SaveChanges();
             }
 
@@ -47,9 +45,7 @@ namespace ECommerceVersionFinal.Controllers
             db.SaveChanges();
             
             var produit = db.Produit.Include(prod => prod.Categorie).Include(prod => prod.Fournisseur);
-            ActionResult result = View(produit.ToList());
-            
-            return result;
+            return View(produit.ToList());
         }
 
 
